@@ -153,11 +153,10 @@ namespace StopnGo
             // _initcompleted stays false while the list is rebuilt. This keeps the Copy button
             // hidden while txtInfo shows progress text.
             _initcompleted = false;
-            // The selected row is remembered by index, not by process. After a refresh the same
-            // index may point to a different process.
-            int oldIndex = -1;
+            // The selected row is remembered by its process ID.
+            string oldId = null;
             if (lvProcesses.SelectedItems.Count > 0)
-                oldIndex = lvProcesses.SelectedItems[0].Index;
+                oldId = lvProcesses.SelectedItems[0].Text;
 
 
             // Run-as and Refresh are disabled during the rebuild to prevent re-entry. Run-as is
@@ -216,10 +215,9 @@ namespace StopnGo
 
                     liv.Tag = p;
 
-                    // List<Process>.Contains compares references, and Process.GetProcesses creates
-                    // new objects. Processes suspended before a refresh therefore lose their red
-                    // marking here, although _suspended still holds them.
-                    if (_suspended.Contains(p))
+                    // Process.GetProcesses creates new objects, so suspended processes are matched
+                    // by ID.
+                    if (_suspended.Exists(x => x.Id == p.Id))
                     {
                         liv.BackColor = Color.Red;
                         liv.ForeColor = Color.White;
@@ -263,10 +261,9 @@ namespace StopnGo
                 // keep an empty command-line column.
                 if (mo.GetPropertyValue("CommandLine") != null)
                 {
-                    // FindItemWithText matches the start of an item's first column, the ID. An ID
-                    // that is a prefix of another ID, such as 12 and 123, can hit the wrong row
-                    // when the shorter one is not listed first.
-                    ListViewItem liv = lvProcesses.FindItemWithText(mo.GetPropertyValue("ProcessId").ToString());
+                    // The exact match of the first column, the ID: a prefix search would take the
+                    // row of 12 for 123.
+                    ListViewItem liv = lvProcesses.FindItemWithText(mo.GetPropertyValue("ProcessId").ToString(), false, 0, false);
                     if (liv != null)
                         liv.SubItems["chCommandLine"].Text = mo.GetPropertyValue("CommandLine").ToString().Replace("\"", "");
                     else
@@ -296,11 +293,12 @@ namespace StopnGo
             }
 
 
-            // Restoring the old index overrides the default selection of row 0 made just above.
-            if (oldIndex != -1 && oldIndex < lvProcesses.Items.Count)
+            // Restoring the old process overrides the default selection of row 0 made just above.
+            ListViewItem oldItem = oldId == null ? null : lvProcesses.FindItemWithText(oldId, false, 0, false);
+            if (oldItem != null)
             {
-                lvProcesses.Items[oldIndex].Selected = true;
-                lvProcesses.Items[oldIndex].EnsureVisible();
+                oldItem.Selected = true;
+                oldItem.EnsureVisible();
                 lvProcesses.Focus();
             }
 
@@ -333,24 +331,20 @@ namespace StopnGo
             }
             else
             {
-                // A refresh may have created new Process objects, so a process shown as suspended
-                // may not match here and its Resume entry stays disabled.
+                // A refresh creates new Process objects, so a suspended process is matched by ID.
                 txtInfo.Text = lvProcesses.SelectedItems[0].SubItems["chCommandLine"].Text;
 
                 Process p = lvProcesses.SelectedItems[0].Tag as Process;
+                bool suspended = _suspended.Exists(x => x.Id == p.Id);
 
-                tsmResume.Enabled = _suspended.Contains(p);
-                ddbResume.Enabled = _suspended.Contains(p);
+                tsmResume.Enabled = suspended;
+                ddbResume.Enabled = suspended;
 
-                // "Resume all by name" is enabled only when more than one suspended process shares
-                // the name. Once enabled, it is never disabled in this branch; only an empty
-                // selection resets it.
+                // The "all by name" entries are enabled only when more than one process shares the
+                // name, and follow each new selection.
                 int count = _suspended.FindAll(x => x.ProcessName == p.ProcessName).Count;
-                if (count > 1)
-                {
-                    ddbResumeByName.Enabled = true;
-                    ddbResumeByName.Text = string.Format("Resume all <{0}> - {1} processes", p.ProcessName, count);
-                }
+                ddbResumeByName.Enabled = count > 1;
+                ddbResumeByName.Text = count > 1 ? string.Format("Resume all <{0}> - {1} processes", p.ProcessName, count) : "Resume all <>";
 
                 tsmSuspend.Enabled = true;
                 ddbSuspend.Enabled = true;
@@ -362,14 +356,11 @@ namespace StopnGo
                 // The count comes from the list view rows, not from a fresh system query. For
                 // example, three rows named "chrome" give "Kill all <chrome> - 3 processes".
                 count = CountProcessesByName(p.ProcessName).Count;
-                if (count > 1)
-                {
-                    ddbKillByName.Enabled = true;
-                    ddbKillByName.Text = string.Format("Kill all <{0}> - {1} processes", p.ProcessName, count);
+                ddbKillByName.Enabled = count > 1;
+                ddbKillByName.Text = count > 1 ? string.Format("Kill all <{0}> - {1} processes", p.ProcessName, count) : "Kill all <>";
 
-                    ddbSuspendByName.Enabled = true;
-                    ddbSuspendByName.Text = string.Format("Suspend all <{0}> - {1} processes", p.ProcessName, count);
-                }
+                ddbSuspendByName.Enabled = count > 1;
+                ddbSuspendByName.Text = count > 1 ? string.Format("Suspend all <{0}> - {1} processes", p.ProcessName, count) : "Suspend all <>";
 
 
                 ddbProperties.Enabled = true;
@@ -386,7 +377,7 @@ namespace StopnGo
 
                 // This repeats the context-menu toggle so that Resume and Suspend are mutually
                 // exclusive for the selected row.
-                if (_suspended.Contains(lvProcesses.SelectedItems[0].Tag as Process))
+                if (suspended)
                 {
                     tsmResume.Enabled = true;
                     tsmSuspend.Enabled = false;
@@ -465,10 +456,10 @@ namespace StopnGo
                 lvProcesses_SelectedIndexChanged(null, null);
 
 
-                // The auto-resume helper thread starts only when the status label's background is
-                // Black. The designer sets it to OrangeRed, and a verified license sets it to
-                // Control.
-                if (lblUnregistered.BackColor == Color.Black)
+                // The auto-resume helper thread starts only in an unregistered copy: the designer
+                // sets the status label's background to OrangeRed, and a verified license sets it
+                // to Control.
+                if (lblUnregistered.BackColor == Color.OrangeRed)
                 {
                     clsHelper helper = new clsHelper((int)p.Id);
                     helper.TimeEvent += new StopnGo.clsHelper.TimeIsGone(onTime);
@@ -505,9 +496,8 @@ namespace StopnGo
             itm.ForeColor = SystemColors.WindowText;
             itm.Font = new Font(itm.Font, FontStyle.Regular);
 
-            // Remove compares references, so this matches only the same Process instance that was
-            // added.
-            _suspended.Remove((Process)itm.Tag);
+            // matched by ID, as the list may hold the object of an earlier refresh
+            _suspended.RemoveAll(x => x.Id == p.Id);
             
             ddbResumeAll.Enabled = _suspended.Count > 0;
 
@@ -625,7 +615,7 @@ namespace StopnGo
         {
             this.Invoke((MethodInvoker)delegate 
             {
-                ListViewItem item = lvProcesses.FindItemWithText(id.ToString());
+                ListViewItem item = lvProcesses.FindItemWithText(id.ToString(), false, 0, false);
                 if (item != null)
                 {
                     Process p = (Process)item.Tag;
@@ -633,8 +623,9 @@ namespace StopnGo
 
                     item.BackColor = SystemColors.Window;
                     item.ForeColor = SystemColors.WindowText;
+                    item.Font = new Font(item.Font, FontStyle.Regular);
 
-                    _suspended.Remove(p);
+                    _suspended.RemoveAll(x => x.Id == id);
 
                 
                     lblSuspended.Text = "Suspended: " + _suspended.Count.ToString();
@@ -694,23 +685,28 @@ namespace StopnGo
             if (sfd.ShowDialog() == DialogResult.OK)
             {
                 string str = "";
-                // Fields are separated by semicolons without quoting. A semicolon inside a
-                // description or command line shifts the columns.
+                // Fields are separated by semicolons. The description and command line are quoted,
+                // as they may hold semicolons.
                 str += "Process ID; Process name; Process description; Process command line\r\n";
                 foreach (ListViewItem itm in lvProcesses.Items)
                 {
                     // Suspended rows are recognized by their red background, so the snapshot
                     // reflects what is shown, not _suspended.
                     if (itm.BackColor == Color.Red)
-                        str += "[SUSPENDED] " + itm.Text + "; " + itm.SubItems[1].Text + "; " + itm.SubItems[2].Text + "; " + itm.SubItems[3].Text + "\r\n";
+                        str += "[SUSPENDED] " + itm.Text + "; " + itm.SubItems[1].Text + "; " + Quote(itm.SubItems[2].Text) + "; " + Quote(itm.SubItems[3].Text) + "\r\n";
                     else
-                        str += itm.Text + "; " + itm.SubItems[1].Text + "; " + itm.SubItems[2].Text + "; " + itm.SubItems[3].Text + "\r\n";
+                        str += itm.Text + "; " + itm.SubItems[1].Text + "; " + Quote(itm.SubItems[2].Text) + "; " + Quote(itm.SubItems[3].Text) + "\r\n";
                 }
 
                 File.WriteAllText(sfd.FileName, str);
 
                 MessageBox.Show(this, "Snapshot saved.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
+        }
+
+        static string Quote(string field)
+        {
+            return "\"" + field.Replace("\"", "\"\"") + "\"";
         }
 
         private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)
@@ -936,11 +932,12 @@ namespace StopnGo
 
         private void lblUnregistered_Click(object sender, EventArgs e)
         {
-
+            ddpAbout_Click(sender, e);
         }
 
         private void ddbPurchase_Click(object sender, EventArgs e)
         {
+            ddpAbout_Click(sender, e);
         }
 
         protected override void Dispose(bool disposing)

@@ -11,7 +11,7 @@ namespace StopnGo
         public event TimeIsGone TimeEvent;
 
         // how long an unregistered copy keeps a process suspended, in milliseconds
-        const int TrialPeriod = 30000;
+        const int TrialPeriod = 10000;
 
         private int _id;
 

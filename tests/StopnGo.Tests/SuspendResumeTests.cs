@@ -1,0 +1,230 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Xunit;
+
+namespace StopnGo.Tests
+{
+    public class SuspendResumeTests
+    {
+        static void AssertSuspended(App app, Process p)
+        {
+            Assert.Equal('T', App.State(p));
+            Assert.Equal(Color.Red, app.Row(p).BackColor);
+            Assert.True(app.Row(p).Font.Bold);
+        }
+
+        static void AssertRunning(App app, Process p)
+        {
+            Assert.NotEqual('T', App.State(p));
+            Assert.Equal(SystemColors.Window, app.Row(p).BackColor);
+            Assert.False(app.Row(p).Font.Bold);
+        }
+
+        [Fact]
+        public void SuspendSelectedFromMenuAndContextMenu()
+        {
+            using (App app = new App())
+            {
+                Process menu = app.Start("sng-menu");
+                Process context = app.Start("sng-context");
+                app.Refresh();
+
+                app.Select(menu);
+                app.Click("ddbSuspend");
+                AssertSuspended(app, menu);
+                Assert.Equal("Suspended: 1", app.Get<ToolStripItem>("lblSuspended").Text);
+
+                app.Select(context);
+                app.Click("tsmSuspend");
+                AssertSuspended(app, context);
+                Assert.Equal("Suspended: 2", app.Get<ToolStripItem>("lblSuspended").Text);
+            }
+        }
+
+        [Fact]
+        public void SuspendAllByNameStopsEveryProcessOfThatName()
+        {
+            using (App app = new App())
+            {
+                Process first = app.Start("sng-pair");
+                Process second = app.Start("sng-pair");
+                Process other = app.Start("sng-other");
+                app.Refresh();
+
+                app.Select(first);
+                app.Click("ddbSuspendByName");
+
+                AssertSuspended(app, first);
+                AssertSuspended(app, second);
+                Assert.NotEqual('T', App.State(other));
+            }
+        }
+
+        [Fact]
+        public void ResumeSelectedAndResumeAllByName()
+        {
+            using (App app = new App())
+            {
+                Process one = app.Start("sng-trio");
+                Process two = app.Start("sng-trio");
+                Process three = app.Start("sng-trio");
+                app.Refresh();
+                app.Select(one);
+                app.Click("ddbSuspendByName");
+
+                app.Click("ddbResume");
+                AssertRunning(app, one);
+                Assert.Equal("Suspended: 2", app.Get<ToolStripItem>("lblSuspended").Text);
+
+                app.Select(two);
+                app.Click("ddbResumeByName");
+                AssertRunning(app, two);
+                AssertRunning(app, three);
+                Assert.Equal("Suspended: 0", app.Get<ToolStripItem>("lblSuspended").Text);
+            }
+        }
+
+        [Fact]
+        public void ResumeAllSuspendedAfterYesFromMenuContextMenuAndClosing()
+        {
+            using (App app = new App())
+            {
+                Process p = app.Start("sng-all");
+                app.Refresh();
+                app.Select(p);
+                foreach (Action resumeAll in new Action[] { () => app.Click("ddbResumeAll"), () => app.Click("tsmResumeAll"), () => app.CloseKeepingForm() })
+                {
+                    app.Click("ddbSuspend");
+                    AssertSuspended(app, p);
+
+                    app.Answers.Enqueue(App.Press("Yes"));
+                    resumeAll();
+
+                    AssertRunning(app, p);
+                    Assert.Equal("Suspended: 0", app.Get<ToolStripItem>("lblSuspended").Text);
+                }
+                Assert.Equal(3, app.Messages.FindAll(m => m == "Resume all suspended processes?").Count);
+            }
+        }
+
+        [Fact]
+        public void ClosingWithNoLeavesProcessesSuspended()
+        {
+            using (App app = new App())
+            {
+                Process p = app.Start("sng-stays");
+                app.Refresh();
+                app.Select(p);
+                app.Click("ddbSuspend");
+
+                app.Answers.Enqueue(App.Press("No"));
+                app.CloseKeepingForm();
+
+                Assert.Equal("Resume all suspended processes?", app.Messages[0]);
+                Assert.Equal('T', App.State(p));
+            }
+        }
+
+        [Fact]
+        public void KillSelectedAndKillAllByName()
+        {
+            using (App app = new App())
+            {
+                Process single = app.Start("sng-single");
+                Process first = app.Start("sng-double");
+                Process second = app.Start("sng-double");
+                app.Refresh();
+
+                app.Select(single);
+                app.Click("ddbKill");
+                Assert.True(single.WaitForExit(5000));
+
+                app.Select(first);
+                app.Click("ddbKillByName");
+                Assert.True(first.WaitForExit(5000));
+                Assert.True(second.WaitForExit(5000));
+            }
+        }
+
+        [Fact]
+        public void SuspendingOrKillingAnEndedProcessOffersRefresh()
+        {
+            using (App app = new App())
+            {
+                Process suspended = app.Start("sng-ended");
+                Process killed = app.Start("sng-ended");
+                app.Refresh();
+                suspended.Kill();
+                killed.Kill();
+                suspended.WaitForExit();
+                killed.WaitForExit();
+
+                app.Select(suspended);
+                app.Answers.Enqueue(App.Press("No"));
+                app.Click("ddbSuspend");
+                Assert.NotNull(app.Row(killed));
+
+                app.Select(killed);
+                app.Answers.Enqueue(App.Press("Yes"));
+                app.Click("ddbKill");
+                App.PumpUntil(() => app.Get<bool>("_initcompleted"));
+
+                Assert.Equal(2, app.Messages.FindAll(m => m.StartsWith("The sng-ended process  is no longer running.")).Count);
+                Assert.Null(app.Row(killed));
+                Assert.Equal("Suspended: 0", app.Get<ToolStripItem>("lblSuspended").Text);
+            }
+        }
+
+        [DllImport("libc")]
+        static extern int dup(int fd);
+
+        [DllImport("libc")]
+        static extern int dup2(int fd, int fd2);
+
+        /// <summary>What the native stand-in prints on standard output while the action runs.</summary>
+        static string Stdout(Action action)
+        {
+            string file = Path.GetTempFileName();
+            int saved = dup(1);
+            using (FileStream output = File.OpenWrite(file))
+            {
+                dup2((int)output.SafeFileHandle.DangerousGetHandle(), 1);
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    dup2(saved, 1);
+                }
+            }
+            string text = File.ReadAllText(file);
+            File.Delete(file);
+            return text;
+        }
+
+        [Fact]
+        public void FilePropertiesOfTheSelectedExecutableOrItsError()
+        {
+            using (App app = new App())
+            {
+                Process p = app.Start("sng-props");
+                Process deleted = app.Start("sng-deleted");
+                app.Refresh();
+                File.Delete(Path.Combine(App.Dir, "sng-deleted"));
+                app.Select(p);
+
+                string shown = Stdout(() => app.Click("ddbProperties")) + Stdout(() => app.Click("tsmProperties"));
+                Assert.Equal(2, shown.Split(new[] { "File: " + Path.Combine(App.Dir, "sng-props") + "\n" }, StringSplitOptions.None).Length - 1);
+
+                app.Select(deleted);
+                Assert.Equal("", Stdout(() => app.Click("ddbProperties")));
+                Assert.Single(app.Messages);
+            }
+        }
+    }
+}
