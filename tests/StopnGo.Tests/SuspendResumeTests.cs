@@ -130,6 +130,75 @@ namespace StopnGo.Tests
         }
 
         [Fact]
+        public void SuspendedProcessStaysMarkedAndResumableAfterRefresh()
+        {
+            using (App app = new App())
+            {
+                Process p = app.Start("sng-refresh");
+                app.Refresh();
+                app.Select(p);
+                app.Click("ddbSuspend");
+
+                app.Refresh();
+                app.Select(p);
+                Assert.Equal(Color.Red, app.Row(p).BackColor);
+                Assert.True(app.Get<ToolStripItem>("ddbResume").Enabled);
+
+                app.Click("ddbResume");
+                Assert.NotEqual('T', App.State(p));
+                Assert.Equal("Suspended: 0", app.Get<ToolStripItem>("lblSuspended").Text);
+            }
+        }
+
+        [Fact]
+        public void AllByNameEntriesFollowTheSelection()
+        {
+            using (App app = new App())
+            {
+                Process twin = app.Start("sng-twin");
+                app.Start("sng-twin");
+                Process solo = app.Start("sng-solo");
+                app.Refresh();
+                app.Select(twin);
+                app.Click("ddbSuspendByName");
+                Assert.Equal("Suspend all <sng-twin> - 2 processes", app.Get<ToolStripItem>("ddbSuspendByName").Text);
+                Assert.Equal("Kill all <sng-twin> - 2 processes", app.Get<ToolStripItem>("ddbKillByName").Text);
+                Assert.Equal("Resume all <sng-twin> - 2 processes", app.Get<ToolStripItem>("ddbResumeByName").Text);
+
+                app.Click("ddbResume");
+                Assert.False(app.Get<ToolStripItem>("ddbResumeByName").Enabled);
+                Assert.Equal("Resume all <>", app.Get<ToolStripItem>("ddbResumeByName").Text);
+
+                app.Select(solo);
+
+                foreach (string item in new[] { "ddbSuspendByName", "ddbKillByName", "ddbResumeByName" })
+                    Assert.False(app.Get<ToolStripItem>(item).Enabled);
+                Assert.Equal("Suspend all <>", app.Get<ToolStripItem>("ddbSuspendByName").Text);
+                Assert.Equal("Kill all <>", app.Get<ToolStripItem>("ddbKillByName").Text);
+                Assert.Equal("Resume all <>", app.Get<ToolStripItem>("ddbResumeByName").Text);
+            }
+        }
+
+        [Fact]
+        public void UnregisteredCopyResumesAfterTheTrialPeriod()
+        {
+            using (App app = new App())
+            {
+                Process p = app.Start("sng-trial");
+                app.Refresh();
+                app.Select(p);
+                app.Click("ddbSuspend");
+                AssertSuspended(app, p);
+
+                App.PumpUntil(() => app.Messages.Count > 0, 20000);
+
+                Assert.Equal("Process sng-trial resumed.", app.Messages[0]);
+                AssertRunning(app, p);
+                Assert.Equal("Suspended: 0", app.Get<ToolStripItem>("lblSuspended").Text);
+            }
+        }
+
+        [Fact]
         public void KillSelectedAndKillAllByName()
         {
             using (App app = new App())
