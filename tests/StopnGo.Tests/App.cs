@@ -25,7 +25,7 @@ namespace StopnGo.Tests
         public readonly Form1 Form = new Form1();
         public readonly List<string> Messages = new List<string>();
         public readonly Queue<Action<Form>> Answers = new Queue<Action<Form>>();
-        readonly List<Process> started = new List<Process>();
+        static readonly List<Process> started = new List<Process>();
         readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
         readonly HashSet<Form> answered = new HashSet<Form>();
         DateTime lastSuspend = DateTime.MinValue;
@@ -61,7 +61,7 @@ namespace StopnGo.Tests
         }
 
         /// <summary>Starts a copy of sleep under its own name, so that "all by name" reaches only the test's processes.</summary>
-        public Process Start(string name)
+        public static Process Start(string name)
         {
             string file = Path.Combine(Dir, name);
             Directory.CreateDirectory(Dir);
@@ -177,6 +177,7 @@ namespace StopnGo.Tests
                 }
                 File.Delete(p.StartInfo.FileName);
             }
+            started.Clear();
         }
     }
 }

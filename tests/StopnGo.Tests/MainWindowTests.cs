@@ -63,8 +63,8 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process running = app.Start("sng-snap");
-                Process suspended = app.Start("sng-snapstop");
+                Process running = App.Start("sng-snap");
+                Process suspended = App.Start("sng-snapstop");
                 app.Refresh();
                 app.Select(suspended);
                 app.Click("ddbSuspend");
@@ -113,7 +113,7 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process p = app.Start("sngtypejv");
+                Process p = App.Start("sngtypejv");
                 app.Refresh();
                 Action<string> type = keys =>
                 {
@@ -138,7 +138,7 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process p = app.Start("sng-copy");
+                Process p = App.Start("sng-copy");
                 app.Refresh();
                 app.Select(p);
 

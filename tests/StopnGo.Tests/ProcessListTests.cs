@@ -11,11 +11,9 @@ namespace StopnGo.Tests
         [Fact]
         public void StartListsRunningProcessWithItsCommandLine()
         {
+            Process p = App.Start("sng-list");
             using (App app = new App())
             {
-                Process p = app.Start("sng-list");
-                app.Refresh();
-
                 ListViewItem row = app.Row(p);
                 Assert.Equal("sng-list", row.SubItems["chProcess"].Text);
                 Assert.Equal(Path.Combine(App.Dir, "sng-list") + " 600", row.SubItems["chCommandLine"].Text);
@@ -27,7 +25,7 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process p = app.Start("sng-late");
+                Process p = App.Start("sng-late");
                 Assert.Null(app.Row(p));
 
                 app.Refresh();
@@ -68,8 +66,8 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process gone = app.Start("sng-gone");
-                Process kept = app.Start("sng-kept");
+                Process gone = App.Start("sng-gone");
+                Process kept = App.Start("sng-kept");
                 app.Refresh();
 
                 app.Select(kept);

@@ -29,8 +29,8 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process menu = app.Start("sng-menu");
-                Process context = app.Start("sng-context");
+                Process menu = App.Start("sng-menu");
+                Process context = App.Start("sng-context");
                 app.Refresh();
 
                 app.Select(menu);
@@ -50,9 +50,9 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process first = app.Start("sng-pair");
-                Process second = app.Start("sng-pair");
-                Process other = app.Start("sng-other");
+                Process first = App.Start("sng-pair");
+                Process second = App.Start("sng-pair");
+                Process other = App.Start("sng-other");
                 app.Refresh();
 
                 app.Select(first);
@@ -69,9 +69,9 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process one = app.Start("sng-trio");
-                Process two = app.Start("sng-trio");
-                Process three = app.Start("sng-trio");
+                Process one = App.Start("sng-trio");
+                Process two = App.Start("sng-trio");
+                Process three = App.Start("sng-trio");
                 app.Refresh();
                 app.Select(one);
                 app.Click("ddbSuspendByName");
@@ -93,7 +93,7 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process p = app.Start("sng-all");
+                Process p = App.Start("sng-all");
                 app.Refresh();
                 app.Select(p);
                 foreach (Action resumeAll in new Action[] { () => app.Click("ddbResumeAll"), () => app.Click("tsmResumeAll"), () => app.CloseKeepingForm() })
@@ -116,7 +116,7 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process p = app.Start("sng-stays");
+                Process p = App.Start("sng-stays");
                 app.Refresh();
                 app.Select(p);
                 app.Click("ddbSuspend");
@@ -134,7 +134,7 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process p = app.Start("sng-refresh");
+                Process p = App.Start("sng-refresh");
                 app.Refresh();
                 app.Select(p);
                 app.Click("ddbSuspend");
@@ -155,9 +155,9 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process twin = app.Start("sng-twin");
-                app.Start("sng-twin");
-                Process solo = app.Start("sng-solo");
+                Process twin = App.Start("sng-twin");
+                App.Start("sng-twin");
+                Process solo = App.Start("sng-solo");
                 app.Refresh();
                 app.Select(twin);
                 app.Click("ddbSuspendByName");
@@ -184,7 +184,7 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process p = app.Start("sng-trial");
+                Process p = App.Start("sng-trial");
                 app.Refresh();
                 app.Select(p);
                 app.Click("ddbSuspend");
@@ -203,9 +203,9 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process single = app.Start("sng-single");
-                Process first = app.Start("sng-double");
-                Process second = app.Start("sng-double");
+                Process single = App.Start("sng-single");
+                Process first = App.Start("sng-double");
+                Process second = App.Start("sng-double");
                 app.Refresh();
 
                 app.Select(single);
@@ -224,8 +224,8 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process suspended = app.Start("sng-ended");
-                Process killed = app.Start("sng-ended");
+                Process suspended = App.Start("sng-ended");
+                Process killed = App.Start("sng-ended");
                 app.Refresh();
                 suspended.Kill();
                 killed.Kill();
@@ -281,8 +281,8 @@ namespace StopnGo.Tests
         {
             using (App app = new App())
             {
-                Process p = app.Start("sng-props");
-                Process deleted = app.Start("sng-deleted");
+                Process p = App.Start("sng-props");
+                Process deleted = App.Start("sng-deleted");
                 app.Refresh();
                 File.Delete(Path.Combine(App.Dir, "sng-deleted"));
                 app.Select(p);
