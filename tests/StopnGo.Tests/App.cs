@@ -69,6 +69,9 @@ namespace StopnGo.Tests
                 File.Copy("/bin/sleep", file);
             Process p = Process.Start(file, "600");
             started.Add(p);
+            // Process.Start returns before the child runs the file
+            while (File.ReadAllText("/proc/" + p.Id + "/comm").Trim() != name)
+                Thread.Sleep(10);
             return p;
         }
 
