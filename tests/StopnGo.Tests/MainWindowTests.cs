@@ -81,10 +81,11 @@ namespace StopnGo.Tests
                     App.PumpUntil(() => app.Messages.Contains("Snapshot saved."));
                     app.Messages.Clear();
 
-                    string[] lines = File.ReadAllLines(file);
+                    // Records end with "\r\n"; a command line may hold a line feed of its own.
+                    string[] lines = File.ReadAllText(file).Split(new[] { "\r\n" }, StringSplitOptions.None);
                     File.Delete(file);
                     Assert.Equal("Process ID; Process name; Process description; Process command line", lines[0]);
-                    Assert.Equal(app.List.Items.Count + 1, lines.Length);
+                    Assert.Equal(app.List.Items.Count + 2, lines.Length);
                     Assert.Contains(running.Id + "; sng-snap; \"\"; \"" + Path.Combine(App.Dir, "sng-snap") + " 600\"", lines);
                     Assert.Contains("[SUSPENDED] " + suspended.Id + "; sng-snapstop; \"\"; \"" + Path.Combine(App.Dir, "sng-snapstop") + " 600\"", lines);
                 }
