@@ -130,11 +130,7 @@ namespace StopnGo.Tests
         public static void Pump(int ms)
         {
             DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            PumpUntil(() => DateTime.Now >= end);
         }
 
         public static void PumpUntil(Func<bool> done, int ms = 60000)
