@@ -178,7 +178,16 @@ namespace StopnGo
 
             foreach (Process p in ps)
             {
-                txtInfo.Text = "reading process: " + p.ProcessName;
+                // A process that has ended since GetProcesses may have no name left to read: it
+                // is left out.
+                try
+                {
+                    txtInfo.Text = "reading process: " + p.ProcessName;
+                }
+                catch (InvalidOperationException)
+                {
+                    continue;
+                }
                 txtInfo.Update();
 
                 // ID 0 (the idle process) and "System" are skipped. Access to their main modules
@@ -269,7 +278,9 @@ namespace StopnGo
                     else
                         Debug.WriteLine(mo.GetPropertyValue("ProcessId").ToString() + " not found");
                 }
+                mo.Dispose();
             }
+            searcher.Dispose();
 
 
 
@@ -413,10 +424,17 @@ namespace StopnGo
             Process p = new Process();
             p.StartInfo.UseShellExecute = true;
             // "runas" with UseShellExecute asks for UAC elevation. If the user declines, Start
-            // throws, and the current instance has not exited yet.
+            // throws, and the current instance keeps running.
             p.StartInfo.Verb = "runas";
             p.StartInfo.FileName = Application.ExecutablePath;
-            p.Start();
+            try
+            {
+                p.Start();
+            }
+            catch (Win32Exception)
+            {
+                return;
+            }
 
             Application.Exit();
         }
@@ -426,6 +444,7 @@ namespace StopnGo
             Process p = (Process)itm.Tag;
 
             // A process that has exited is not suspended. The user is offered a refresh instead.
+            // One that this instance has already suspended is left as it is.
             if (p.HasExited)
             {
                 DialogResult dr = MessageBox.Show(this, "The " + p.ProcessName + " process  is no longer running.\r\n\r\nRefresh the process list?", Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -433,7 +452,7 @@ namespace StopnGo
                     FillProcessesList();
 
             }
-            else
+            else if (!_suspended.Exists(x => x.Id == p.Id))
             {
 
                 ThreadMaster.SuspendProcess(p);

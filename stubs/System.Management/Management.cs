@@ -19,9 +19,14 @@ namespace System.Management
         public string QueryString { get; private set; }
     }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         public ObjectQuery Query { get; set; }
+
+        // Nothing is held between queries, so there is nothing to release.
+        public void Dispose()
+        {
+        }
 
         public ManagementObjectCollection Get()
         {
@@ -83,9 +88,14 @@ namespace System.Management
         }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         internal readonly Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+        // The values are plain managed objects, so there is nothing to release.
+        public void Dispose()
+        {
+        }
 
         public object GetPropertyValue(string propertyName)
         {

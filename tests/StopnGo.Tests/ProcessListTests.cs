@@ -28,7 +28,17 @@ namespace StopnGo.Tests
                 Process p = App.Start("sng-late");
                 Assert.Null(app.Row(p));
 
-                app.Refresh();
+                // processes that end while the list is read are left out; each refresh meets one by chance
+                Process churn = Process.Start("/bin/sh", "-c \"while true; do sleep 0.01; done\"");
+                try
+                {
+                    for (int i = 0; i < 3; i++)
+                        app.Refresh();
+                }
+                finally
+                {
+                    churn.Kill();
+                }
 
                 Assert.NotNull(app.Row(p));
             }

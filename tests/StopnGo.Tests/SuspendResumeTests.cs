@@ -37,6 +37,8 @@ namespace StopnGo.Tests
                 app.Click("ddbSuspend");
                 AssertSuspended(app, menu);
                 Assert.Equal("Suspended: 1", app.Get<ToolStripItem>("lblSuspended").Text);
+                app.Click("ddbSuspend");
+                Assert.Equal("Suspended: 1", app.Get<ToolStripItem>("lblSuspended").Text);
 
                 app.Select(context);
                 app.Click("tsmSuspend");
@@ -56,11 +58,13 @@ namespace StopnGo.Tests
                 app.Refresh();
 
                 app.Select(first);
+                app.Click("ddbSuspend");
                 app.Click("ddbSuspendByName");
 
                 AssertSuspended(app, first);
                 AssertSuspended(app, second);
                 Assert.NotEqual('T', App.State(other));
+                Assert.Equal("Suspended: 2", app.Get<ToolStripItem>("lblSuspended").Text);
             }
         }
 
