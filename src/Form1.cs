@@ -366,7 +366,7 @@ namespace StopnGo
 
                 // The count comes from the list view rows, not from a fresh system query. For
                 // example, three rows named "chrome" give "Kill all <chrome> - 3 processes".
-                count = CountProcessesByName(p.ProcessName).Count;
+                count = FindProcessesByName(p.ProcessName).Count;
                 ddbKillByName.Enabled = count > 1;
                 ddbKillByName.Text = count > 1 ? string.Format("Kill all <{0}> - {1} processes", p.ProcessName, count) : "Kill all <>";
 
@@ -404,15 +404,15 @@ namespace StopnGo
 
 
         /// <summary>
-        /// Despite the name, this returns the matching Process objects; callers use .Count.
+        /// Returns the listed processes of that name.
         /// </summary>
-        List<Process> CountProcessesByName(string sample)
+        List<Process> FindProcessesByName(string name)
         {
-            List<Process> out_list = new List<Process>();
+            List<Process> matches = new List<Process>();
             foreach (ListViewItem item in lvProcesses.Items)
-                if ((item.Tag as Process).ProcessName == sample)
-                    out_list.Add(item.Tag as Process);
-            return out_list;
+                if ((item.Tag as Process).ProcessName == name)
+                    matches.Add(item.Tag as Process);
+            return matches;
         }
 
         private void AsAdministrator()
