@@ -463,7 +463,7 @@ namespace StopnGo
 
                 // _suspended is the single record of which processes this instance has frozen.
                 // Closing the form and elevating both use it to resume them.
-                _suspended.Add((Process)itm.Tag);
+                _suspended.Add(p);
 
                 ddbResumeAll.Enabled = true;
 
