@@ -874,14 +874,14 @@ namespace StopnGo
             }
 
             // Escape key resets the search string
-            else if (e.KeyChar == 27)
+            else if (e.KeyChar == (char)Keys.Escape)
             {
                 searchString = "";
                 e.Handled = true;
             }
 
             // Backspace key removes the last character from the search string
-            else if (e.KeyChar == 8)
+            else if (e.KeyChar == (char)Keys.Back)
             {
                 if(searchString.Length > 0) searchString = searchString.Remove(searchString.Length - 1);
                 e.Handled = true;
